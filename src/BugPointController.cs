@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Main.Model;
 
 /// <summary>
 /// 昆虫の出る場所のクラス(昆虫湧き地点).

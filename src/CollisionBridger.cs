@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Main.Model;
 
 /// <summary>
 /// あたり判定.

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Main.Sound;
 
 /// <summary>
 /// 決定後（パーツを動かす）する時の状態クラス

@@ -210,7 +210,7 @@ public class ShootingBonusState : IMiniGameState
 	/// <param name="vec">補正値</param>
 	/// <param name="angle_size">補正する角度</param>
 	/// <returns>補正した後のベクトル値</returns>
-	private Vector2 SnapAngle(Vector2 vec, float angle_size)
+	public static Vector2 SnapAngle(Vector2 vec, float angle_size)
 	{
 		//Atan2関数で値を取ってくる。
 		float angle = Mathf.Atan2(vec.y, vec.x);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Main.Sound;
 
 /// <summary>
 /// シグナルを効率的に処理できるアニメーター.

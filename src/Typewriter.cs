@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Main.Model;
 
 /// <summary>
 /// Splits text into pages that fit within a line width and a line count, then reveals each page one
