@@ -31,6 +31,7 @@ public abstract class Host : IDisposable
     /// <summary>Builds one of the example's scenes; the save, when given, replaces the scene's.</summary>
     protected static void Load(string scene, string save = null)
     {
+        World.Reset();
         World.Load(Scenes.Get(scene));
         if (save != null) Save(save);
         Program.Step(1);
