@@ -5,17 +5,61 @@ using System.Collections.Generic;
 /// </summary>
 public class BugMasterModel
 {
-    public const string COLUMN_ID                = "id";
-    public const string COLUMN_POINT_ID          = "point_id";
+    /// <summary>
+    /// id の列名.
+    /// </summary>
+    public const string COLUMN_ID = "id";
+
+    /// <summary>
+    /// point_id の列名.
+    /// </summary>
+    public const string COLUMN_POINT_ID = "point_id";
+
+    /// <summary>
+    /// action_pattern_id の列名.
+    /// </summary>
     public const string COLUMN_ACTION_PATTERN_ID = "action_pattern_id";
-    public const string COLUMN_MOVE_SPEED        = "move_speed";
-    public const string COLUMN_SOUND_ID          = "sound_id";
-    public const string COLUMN_SEASON            = "season";
-    public const string COLUMN_START_TIME        = "start_time";
-    public const string COLUMN_END_TIME          = "end_time";
-    public const string COLUMN_WEATHER           = "weather";
-    public const string COLUMN_FURNITURE_ID      = "furniture_id";
-    public const string COLUMN_ITEM_ID           = "item_id";
+
+    /// <summary>
+    /// move_speed の列名.
+    /// </summary>
+    public const string COLUMN_MOVE_SPEED = "move_speed";
+
+    /// <summary>
+    /// sound_id の列名.
+    /// </summary>
+    public const string COLUMN_SOUND_ID = "sound_id";
+
+    /// <summary>
+    /// season の列名.
+    /// </summary>
+    public const string COLUMN_SEASON = "season";
+
+    /// <summary>
+    /// start_time の列名.
+    /// </summary>
+    public const string COLUMN_START_TIME = "start_time";
+
+    /// <summary>
+    /// end_time の列名.
+    /// </summary>
+    public const string COLUMN_END_TIME = "end_time";
+
+    /// <summary>
+    /// weather の列名.
+    /// </summary>
+    public const string COLUMN_WEATHER = "weather";
+
+    /// <summary>
+    /// furniture_id の列名.
+    /// </summary>
+    public const string COLUMN_FURNITURE_ID = "furniture_id";
+
+    /// <summary>
+    /// item_id の列名.
+    /// </summary>
+    public const string COLUMN_ITEM_ID = "item_id";
+
 
     /// <summary>
     /// コンストラクタ.

@@ -5,13 +5,41 @@ using System.Collections.Generic;
 /// </summary>
 public class BugPointMasterModel
 {
-    public const string COLUMN_ID         = "id";
-    public const string COLUMN_BUG_ID     = "bug_id";
-    public const string COLUMN_SEASON     = "season";
+    /// <summary>
+    /// id の列名.
+    /// </summary>
+    public const string COLUMN_ID = "id";
+
+    /// <summary>
+    /// bug_id の列名.
+    /// </summary>
+    public const string COLUMN_BUG_ID = "bug_id";
+
+    /// <summary>
+    /// season の列名.
+    /// </summary>
+    public const string COLUMN_SEASON = "season";
+
+    /// <summary>
+    /// start_time の列名.
+    /// </summary>
     public const string COLUMN_START_TIME = "start_time";
-    public const string COLUMN_END_TIME   = "end_time";
-    public const string COLUMN_WEATHER    = "weather";
-    public const string COLUMN_WEIGHT     = "weight";
+
+    /// <summary>
+    /// end_time の列名.
+    /// </summary>
+    public const string COLUMN_END_TIME = "end_time";
+
+    /// <summary>
+    /// weather の列名.
+    /// </summary>
+    public const string COLUMN_WEATHER = "weather";
+
+    /// <summary>
+    /// weight の列名.
+    /// </summary>
+    public const string COLUMN_WEIGHT = "weight";
+
 
     /// <summary>
     /// コンストラクタ.

@@ -8,14 +8,46 @@ using UnityEngine;
 [Serializable]
 public class UserModel
 {
+    /// <summary>
+    /// オプション.
+    /// </summary>
     [SerializeField] private OptionModel mOption = new OptionModel();
+
+    /// <summary>
+    /// ゲーム内時間.
+    /// </summary>
     [SerializeField] private TimeModel mTime = new TimeModel();
+
+    /// <summary>
+    /// 天気.
+    /// </summary>
     [SerializeField] private Define.Weather.TypeEnum mWeather = Define.Weather.TypeEnum.Sunny;
+
+    /// <summary>
+    /// 牧場.
+    /// </summary>
     [SerializeField] private FarmModel mFarm = new FarmModel();
+
+    /// <summary>
+    /// 持ち物.
+    /// </summary>
     [SerializeField] private InventoryModel mInventory = new InventoryModel();
+
+    /// <summary>
+    /// NPCのデータ.
+    /// </summary>
     [SerializeField] private List<NpcModel> mNpcs = new List<NpcModel>();
+
+    /// <summary>
+    /// ミニゲームの練習モードか.
+    /// </summary>
     [SerializeField] private bool mIsMiniGamePracticeMode = false;
+
+    /// <summary>
+    /// シューティングの最高スコア.
+    /// </summary>
     [SerializeField] private int mShootingBestScore = 0;
+
 
     /// <summary>
     /// プロパティ：オプション.
@@ -84,7 +116,11 @@ public class OptionModel
         Spanish,
     }
 
+    /// <summary>
+    /// 言語.
+    /// </summary>
     [SerializeField] private LanguageEnum mLanguage = LanguageEnum.Japanese;
+
 
     /// <summary>
     /// 英・仏・伊・独・西か(単語単位で改行する言語).
@@ -106,7 +142,11 @@ public class TimeModel
     /// </summary>
     private const int MINUTES_IN_DAY = 24 * 60;
 
+    /// <summary>
+    /// 経過した分.
+    /// </summary>
     [SerializeField] private float mTotalMinutes = 0.0f;
+
 
     /// <summary>
     /// コンストラクタ.
@@ -170,9 +210,21 @@ public class TimeModel
 [Serializable]
 public class FarmModel
 {
+    /// <summary>
+    /// 昆虫を捕まえた場所.
+    /// </summary>
     [SerializeField] private List<BugPointModel> mBugPoints = new List<BugPointModel>();
+
+    /// <summary>
+    /// 保存してある昆虫のデータ.
+    /// </summary>
     [SerializeField] private List<BugDataModel> mBugs = new List<BugDataModel>();
+
+    /// <summary>
+    /// 持っている家具.
+    /// </summary>
     [SerializeField] private List<int> mFurnitureIds = new List<int>();
+
 
     /// <summary>
     /// 昆虫を捕まえた場所を取得.
@@ -221,8 +273,16 @@ public class FarmModel
 [Serializable]
 public class BugPointModel
 {
+    /// <summary>
+    /// 捕まえた場所のID.
+    /// </summary>
     [SerializeField] private int mId = 0;
+
+    /// <summary>
+    /// 捕まえた時間.
+    /// </summary>
     [SerializeField] private TimeModel mCatchTime = new TimeModel();
+
 
     /// <summary>
     /// コンストラクタ.
@@ -257,9 +317,21 @@ public class BugPointModel
 [Serializable]
 public class InventoryModel
 {
+    /// <summary>
+    /// 手に持っているアイテム.
+    /// </summary>
     [SerializeField] private int mItemIdInHand = -1;
+
+    /// <summary>
+    /// 持てる数.
+    /// </summary>
     [SerializeField] private int mCapacity = 10;
+
+    /// <summary>
+    /// 持っているアイテム.
+    /// </summary>
     [SerializeField] private List<int> mItemIds = new List<int>();
+
 
     /// <summary>
     /// プロパティ：持っているアイテム.
@@ -297,8 +369,16 @@ public class InventoryModel
 [Serializable]
 public class NpcModel
 {
+    /// <summary>
+    /// ID.
+    /// </summary>
     [SerializeField] private int mId = 0;
+
+    /// <summary>
+    /// 位置.
+    /// </summary>
     [SerializeField] private Vector3 mPosition = Vector3.zero;
+
 
     /// <summary>
     /// プロパティ：ID.

@@ -41,9 +41,6 @@ namespace UnityEngine.AI
 
     public class NavMeshAgent : Behaviour
     {
-        [SerializeField] private float mSpeed = 3.5f;
-
-        public float speed { get { return mSpeed; } set { mSpeed = value; } }
         public bool isStopped { get; set; }
 
         public bool Warp(Vector3 new_position)

@@ -26,8 +26,6 @@ namespace UnityEngine
         private float mTime;
         private bool mIsPlayed;
 
-        public float speed { get; set; } = 1.0f;
-
         /// <summary>Host side: a state whose clip lasts length seconds.</summary>
         public void AddState(string state_name, float length) { mClipLengths[state_name] = length; }
 
@@ -64,7 +62,7 @@ namespace UnityEngine
             return new AnimatorStateInfo { mName = state, length = length, normalizedTime = mTime / length };
         }
 
-        internal void Advance(float delta_time) { mTime += delta_time * speed; }
+        internal void Advance(float delta_time) { mTime += delta_time; }
 
         private float Length(string state_name)
         {

@@ -32,9 +32,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public int width { get; private set; }
-        public int height { get; private set; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     public class Renderer : Component
@@ -51,7 +49,6 @@ namespace UnityEngine
                 if (mMaterials == null) mMaterials = mSharedMaterials.Select(m => new Material(m)).ToArray();
                 return mMaterials;
             }
-            set { mMaterials = value; }
         }
     }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool GetButton(string button_name) { return sHeld.Contains(button_name); }
         public static bool GetButtonDown(string button_name) { return sDown.Contains(button_name); }
         public static bool GetButtonUp(string button_name) { return sUp.Contains(button_name); }
         public static float GetAxisRaw(string axis_name) { return sAxes.TryGetValue(axis_name, out var v) ? v : 0.0f; }

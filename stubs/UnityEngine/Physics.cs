@@ -42,8 +42,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
@@ -70,7 +68,7 @@ namespace UnityEngine
                 var t = along - (float)Math.Sqrt(r * r - d2);
                 if (t < 0 || t > best) continue;
                 best = t;
-                hit = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+                hit = new RaycastHit { collider = c };
             }
             return hit.collider != null;
         }

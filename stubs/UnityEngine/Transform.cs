@@ -75,11 +75,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public static class Debug
-    {
-        public static void Log(object message) { System.Console.WriteLine("[log] " + message); }
-    }
-
     public static class Application
     {
         public static string persistentDataPath { get { return System.IO.Directory.GetCurrentDirectory(); } }
