@@ -1,6 +1,6 @@
 // The example host's message window for the `text` scene: it feeds a Typewriter's pages to a Text
 // and its ruby to a RubyTextGenerator, the way the game's message window would; submit (7) types the
-// page at once, then turns it.
+// page at once, then turns it unless it is the last.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,6 +18,7 @@ public class MessageWindow : MonoBehaviour
 
     public void Say(string message)
     {
+        mText.text = "";
         mRubyTextGenerator.Clear();
         mTypewriter.SetText(message, CHARACTERS_IN_LINE, LINES, OnTyped);
         mRubyTextGenerator.Setup(mTypewriter.ArrayRubyData);
@@ -29,6 +30,7 @@ public class MessageWindow : MonoBehaviour
         {
             if (!buttons.Has(SUBMIT_BUTTON)) return;
             if (!mTypewriter.IsCompletedInCurrentPage()) { mTypewriter.TypeAtOnce(); return; }
+            if (mTypewriter.IsCompleted()) return;
             mRubyTextGenerator.Clear();
             mTypewriter.ToNextPage();
         };

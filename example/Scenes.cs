@@ -47,13 +47,14 @@ public static class Scenes
                 return true;
             case "farm signal":
                 var model = Program.Find("PlayerModel");
-                var type = Enum.GetNames(typeof(Define.Signal.AnimatorSignalTypeEnum)).First(n => n.Equals(words[1], StringComparison.OrdinalIgnoreCase));
+                var type = Enum.GetNames(typeof(Define.Signal.AnimatorSignalTypeEnum)).FirstOrDefault(n => n.Equals(words[1], StringComparison.OrdinalIgnoreCase));
+                if (type == null) return false;
                 model.GetComponent<IAnimatorSignalReceiver>().ReceiveSignal(model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0), 0,
                     Enum.Parse<Define.Signal.AnimatorSignalTypeEnum>(type), int.Parse(words[2]), Vector3.zero);
                 Program.Step(1);
                 return true;
             case "text say":
-                sWindow.Say(text.Substring(4).Replace("\\n", "\n"));
+                sWindow.Say(text.Substring(Math.Min(4, text.Length)).Replace("\\n", "\n"));
                 Program.Step(1);
                 return true;
         }

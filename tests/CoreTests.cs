@@ -59,6 +59,15 @@ public class CoreTests : Host
         Assert.Equal("かんじ", ruby.GetComponent<UnityEngine.UI.Text>().text);
         // Characters 3 and 4 of font size 20 have centres at x 70 and 90; a line space of 1 lifts it by 20.
         Assert.Equal(new Vector3(80, 10, 0), ruby.transform.localPosition);
+
+        // Submit on the last page leaves the finished text and its ruby; an empty text clears both.
+        Do("press 7");
+        Assert.True(ruby.activeSelf);
+        Do("say");
+        Assert.Equal("", Get<UnityEngine.UI.Text>("MessageWindow").text);
+        Do("say 次");
+        Wait(0.1f);
+        Assert.Equal("次", Get<UnityEngine.UI.Text>("MessageWindow").text);
     }
 
     [Fact]

@@ -96,6 +96,7 @@ public class LithographyTests : Host
         Assert.False(Shown("Medal"));
         Press(7);
         Assert.True(Shown("Medal"));
+        Assert.True(Get<Animator>("Finger").GetCurrentAnimatorStateInfo(0).IsName("Idle"));
         Assert.Contains("se_2000500", Speaker.ToString());
         Assert.True(Assert.Single(All<ParticleSystem>()).isPlaying);
 
@@ -203,7 +204,8 @@ public class ShootingTests : Host
         var ui = Object.FindObjectOfType<ShootingUIController>();
         ui.AddScore(hits_score);
         Wait(30.0f);
-        Assert.Equal(joy, IsPlaying(Define.Action.Id.Joy));
+        Assert.True(IsPlaying(joy ? Define.Action.Id.Joy : Define.Action.Id.ShootEnd));
+        Assert.DoesNotContain(All<ShootingTargetController>(), t => t.IsUp);
         Assert.Equal(best, Main.Model.UserManager.Instance.User.ShootingBestScore);
         Assert.Equal(best != 0, System.IO.File.ReadAllText("user.json").Contains("\"mShootingBestScore\": " + best));
     }

@@ -22,10 +22,11 @@ namespace Main.MiniGame
 		}
 
 		/// <summary>
-		/// 開始：メダルを表示してクリアのSE
+		/// 開始：指の点滅を止め、メダルを表示してクリアのSE
 		/// </summary>
 		public void BeginCallback()
 		{
+			mUIController.SetFingerAnimation(false);
 			mUIController.ShowMedal();
 			SingletonMonoBehaviour<SoundManager>.Instance.PlayOneShotSE((int)Define.Sound.SEEnum.ID_2000500);
 		}

@@ -104,7 +104,16 @@ namespace Main.MiniGame
 		/// </summary>
 		public void EndCallback()
 		{
+			//上げた的を下げる
+			for (int i = 0; i < mShootingTargetControllers.Length; i++)
+			{
+				mShootingTargetControllers[i].TargetDown();
+			}
 			mShootingTargetControllers[mCurrentTargetId].HideCursor();
+
+			//プレイヤーの球を全破棄し、狙いを終える
+			mPlayerController.UnitController.ClearEvent();
+			mPlayerController.UpdateAnimation(Define.Action.Id.ShootEnd, Define.Action.Id.Idle);
 		}
 
 		/// <summary>
