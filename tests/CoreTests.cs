@@ -259,14 +259,4 @@ public class CoreTests : Host
         go.SetActive(true);
         Assert.True(effect.isPlaying);
     }
-
-    [Fact]
-    public void Lottery_draws_by_weight_and_gives_minus_one_with_nothing_to_draw()
-    {
-        Assert.Equal(-1, SystemUtility.GetLotteryIndex(new int[0]));
-        Assert.Equal(-1, SystemUtility.GetLotteryIndex(new[] { 0, 0 }));
-        var draws = Enumerable.Range(0, 400).Select(i => SystemUtility.GetLotteryIndex(new[] { 1, 0, 3 })).ToArray();
-        Assert.DoesNotContain(1, draws);
-        Assert.InRange(draws.Count(d => d == 2), 260, 340);
-    }
 }

@@ -23,9 +23,15 @@ public class FarmTests : Host
         Wait(1.0f);
         var user = Main.Model.UserManager.Instance.User;
         Assert.Equal(new[] { 5101 }, user.Inventory.ItemIds);
-        Assert.Equal(user.Time.Hour, user.Farm.GetBugPoint(1).CatchTime.Hour);
         Assert.Equal(new[] { 103 }, Bugs().Select(b => b.BugModel.BugId));
         Assert.True(Get<UnitController>("Player").IsPlaying(Define.Action.Id.Idle));
+
+        // The caught point stays empty at 10:00, inside POP_INTERVAL, and its bug pops again at 11:00.
+        Wait(5.0f);
+        Assert.Equal(10, user.Time.Hour);
+        Assert.DoesNotContain(Bugs(), b => b.BugModel.BugData.PointId == 1);
+        Wait(6.0f);
+        Assert.Contains(Bugs(), b => b.BugModel.BugData.PointId == 1);
     }
 
     [Fact]
@@ -55,7 +61,7 @@ public class FarmTests : Host
         {
             group.DestroyAllBugs();
             Wait(0.1f);
-            for (var i = 0; i < 20; ++i) point.PopBug(group, new TimeModel(minutes), weather);
+            for (var i = 0; i < 100; ++i) point.PopBug(group, new TimeModel(minutes), weather);
             Wait(0.1f);
             return string.Join(",", Bugs().Select(b => b.BugModel.BugId).Distinct().OrderBy(id => id));
         }
@@ -63,6 +69,9 @@ public class FarmTests : Host
         Assert.Equal("103,104", Pop(50940, Define.Weather.TypeEnum.Sunny));         // summer 9:00; 105 only in rain
         Assert.Equal("104", Pop(50940 + 4 * 60, Define.Weather.TypeEnum.Sunny));    // 13:00: 103 ends at 12
         Assert.Equal("104,105", Pop(9 * 60, Define.Weather.TypeEnum.Rainy));        // spring: 103 is a summer bug
+        point = Get<BugPointController>("BugPoint1");
+        Assert.Equal("101,102", Pop(50940, Define.Weather.TypeEnum.Sunny));
+        Assert.InRange(Bugs().Count(b => b.BugModel.BugId == 101), 60, 80);         // bug_point_master weighs 101 70 to 102's 30
 
         Load("farm", SUMMER_MORNING + ",\"mFarm\":{\"mBugPoints\":[{\"mId\":2,\"mCatchTime\":{\"mTotalMinutes\":50900}}]}}");
         Assert.Null(Bug(103));                                                       // caught 40 minutes ago

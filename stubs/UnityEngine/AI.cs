@@ -7,7 +7,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class NavMesh
@@ -32,7 +31,7 @@ namespace UnityEngine.AI
             var nearest = new Vector3(Mathf.Clamp(source_position.x, min.x, sMax.x), min.y, Mathf.Clamp(source_position.z, min.z, sMax.z));
             var distance = Vector3.Distance(source_position, nearest);
             if (distance > max_distance) return false;
-            hit = new NavMeshHit { position = nearest, distance = distance };
+            hit = new NavMeshHit { position = nearest };
             return true;
         }
 

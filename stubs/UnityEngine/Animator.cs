@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public int shortNameHash { get { return mName == null ? 0 : Animator.StringToHash(mName); } }
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
 
         public bool IsName(string state_name)
         {
@@ -58,8 +57,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer_index)
         {
             var state = mIsPlayed ? mState : mDefaultState;
-            var length = Length(state);
-            return new AnimatorStateInfo { mName = state, length = length, normalizedTime = mTime / length };
+            return new AnimatorStateInfo { mName = state, normalizedTime = mTime / Length(state) };
         }
 
         internal void Advance(float delta_time) { mTime += delta_time; }

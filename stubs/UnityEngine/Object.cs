@@ -67,8 +67,6 @@ namespace UnityEngine
         [SerializeField] internal bool mActiveSelf = true;
         internal bool mIsAsset;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -77,7 +75,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get { return mActiveSelf; } }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         [SerializeField] private Vector3 mCenter = Vector3.zero;
         [SerializeField] private float mRadius = 0.5f;
 
-        public Vector3 center { get { return mCenter; } set { mCenter = value; } }
         public float radius { get { return mRadius; } set { mRadius = value; } }
 
         internal Vector3 WorldCenter { get { return transform.TransformPoint(mCenter); } }
@@ -120,7 +119,6 @@ namespace UnityEngine
 
         [SerializeField] private float mOrthographicSize = 5.0f;
 
-        public float orthographicSize { get { return mOrthographicSize; } set { mOrthographicSize = value; } }
 
         public static Camera main
         {

@@ -58,9 +58,6 @@ namespace UnityEngine.UI
         public Font font { get { return mFont; } set { mFont = value; SetDirty(); } }
         public int fontSize { get { return mFontSize; } set { mFontSize = value; SetDirty(); } }
 
-        /// <summary>The vertices of the last rebuild, after the modifiers.</summary>
-        public List<UIVertex> Vertices { get; private set; } = new List<UIVertex>();
-
         private void OnEnable() { SetDirty(); }
 
         private void SetDirty() { if (!sDirty.Contains(this)) sDirty.Add(this); }
@@ -89,7 +86,6 @@ namespace UnityEngine.UI
                 ++column;
             }
             foreach (var modifier in GetComponents<IMeshModifier>()) modifier.ModifyMesh(helper);
-            Vertices = new List<UIVertex>(helper.Vertices);
         }
     }
 }
