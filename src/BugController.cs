@@ -237,6 +237,9 @@ public class BugController : MonoBehaviour, ICommandHolderObject
     /// </summary>
     public void FadeOut(Action end_callback = null)
     {
+        // 呼び出し元の終了コールバックがあればそれを呼ぶ.
+        if (end_callback != null) mFadeOutEndCallback = end_callback;
+
         if (mBugActionPatternController != null)
         {
             // The pattern is told first so it can start flying away during the fade.

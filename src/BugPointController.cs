@@ -108,8 +108,8 @@ public class BugPointController : MonoBehaviour
         var weights = new int[bug_datas.Length];
         for (var i = 0; i < bug_datas.Length; ++i)
         {
-            // Only point-specific weights are used.
-            weights[i] = bug_datas[i].BugPointData.Weight;
+            // Only point-specific weights are used; a bug with no row for this point weighs 0.
+            weights[i] = (bug_datas[i].BugPointData != null) ? bug_datas[i].BugPointData.Weight : 0;
         }
 
         // 重さに応じて値を返す.

@@ -32,11 +32,10 @@ public class ObjectShaker : MonoBehaviour
 
     public void								Shake( Vector3 range, float time )
     {
-        mIsShaking = true;
+        // A second Shake while one is running keeps the origin captured by the first.
+        if ( !mIsShaking ) mOriginalPos = transform.localPosition;
 
-        // A second Shake while one is running captures the already offset position as the new
-        // origin, so the object can settle away from where it began.
-        mOriginalPos = transform.localPosition;
+        mIsShaking = true;
 
         mRange = range;
 

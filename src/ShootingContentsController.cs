@@ -171,6 +171,18 @@ public class ShootingContentsController : MonoBehaviour
 		//ステートの更新処理
 		mCurrentState.Update ();
 	}
+
+	/// <summary>
+	/// 破棄時に呼ばれる
+	/// </summary>
+	void OnDestroy ()
+	{
+		// InputManagerに登録したデリゲートを解除
+		SingletonMonoBehaviour<InputManager>.Instance.InputButtonDownCallback -= InputButtonDownCallback;
+		SingletonMonoBehaviour<InputManager>.Instance.InputButtonUpCallback -= InputButtonUpCallback;
+		SingletonMonoBehaviour<InputManager>.Instance.InputAnalogStickLReleaseCallback -= InputAnalogStickLReleaseCallback;
+		SingletonMonoBehaviour<InputManager>.Instance.InputAnalogStickLCallback -= InputAnalogStickLCallback;
+	}
 	#endregion
 
 	// =====================================================================

@@ -361,14 +361,14 @@ public class Typewriter
 	}
 
 	/// <summary>
-	/// Handles one tag, written as [base:ruby], per call and recurses on the rest. It looks only at
-	/// the first '[', ':' and ']', so the markers must appear in that order.
+	/// Handles one tag, written as [base:ruby], per call and recurses on the rest. It looks at the
+	/// first '[', the first ':' after it and the first ']' after that.
 	/// </summary>
 	public string						ConvertTag( string text )
 	{
 		int kakko_begin = text.IndexOf( '[' );				// ;[
-		int kakko_center = text.IndexOf( ':' );				// [:
-		int kakko_end = text.IndexOf( ']' );					// ];
+		int kakko_center = text.IndexOf( ':', Math.Max( kakko_begin, 0 ) );				// [:
+		int kakko_end = text.IndexOf( ']', Math.Max( kakko_center, 0 ) );					// ];
 		
 		// なければないでいい.
 		if( kakko_begin == -1 || kakko_center == -1 || kakko_end == -1 )

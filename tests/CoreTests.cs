@@ -68,6 +68,13 @@ public class CoreTests : Host
         Do("say 次");
         Wait(0.1f);
         Assert.Equal("次", Get<UnityEngine.UI.Text>("MessageWindow").text);
+
+        // A colon before the tag is text; the tag's own colon splits base and ruby.
+        Do("say 時刻:[明日:あした]");
+        Wait(1.0f);
+        ruby = Get<Transform>("MessageWindow").GetChild(0).gameObject;
+        Assert.Equal(("時刻:明日", "あした"), (Get<UnityEngine.UI.Text>("MessageWindow").text, ruby.GetComponent<UnityEngine.UI.Text>().text));
+        Assert.Equal(new Vector3(80, 10, 0), ruby.transform.localPosition);
     }
 
     [Fact]
@@ -177,6 +184,9 @@ public class CoreTests : Host
         var p = shaker.transform.localPosition;
         Assert.True(p.x == 1 && p.z == 1 && Math.Abs(p.y - 1) <= 0.5f);
 
+        // A second shake while shaking keeps the first one's origin.
+        shaker.ShakeVertically(0.5f, 0.1f);
+        World.Step(0.06f);
         World.Step(0.06f);
         Assert.Equal(new Vector3(1, 1, 1), shaker.transform.localPosition);
     }

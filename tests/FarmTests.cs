@@ -49,6 +49,14 @@ public class FarmTests : Host
         Wait(1.0f);
         Assert.Equal("荷物がいっぱいで持てない！", Get<UnityEngine.UI.Text>("Message").text);
         Assert.Equal(2, Bugs().Length);
+
+        // A destroyed farm takes no more input.
+        Load("farm", SUMMER_MORNING.Replace("\"mCapacity\":2", "\"mCapacity\":1,\"mItemIds\":[9]") + "}");
+        Do("walk -4 -1");
+        Object.Destroy(Get<FarmContentsController>("Farm"));
+        Wait(0.1f);
+        Do("press 12");
+        Assert.Equal("", Get<UnityEngine.UI.Text>("Message").text);
     }
 
     [Fact]
@@ -72,6 +80,8 @@ public class FarmTests : Host
         point = Get<BugPointController>("BugPoint1");
         Assert.Equal("101,102", Pop(50940, Define.Weather.TypeEnum.Sunny));
         Assert.InRange(Bugs().Count(b => b.BugModel.BugId == 101), 60, 80);         // bug_point_master weighs 101 70 to 102's 30
+        World.SetField(point, "mId", 3);
+        Assert.Equal("", Pop(50940, Define.Weather.TypeEnum.Sunny));                 // bug_point_master has no row for point 3
 
         Load("farm", SUMMER_MORNING + ",\"mFarm\":{\"mBugPoints\":[{\"mId\":2,\"mCatchTime\":{\"mTotalMinutes\":50900}}]}}");
         Assert.Null(Bug(103));                                                       // caught 40 minutes ago

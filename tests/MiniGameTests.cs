@@ -30,6 +30,12 @@ public class LithographyTests : Host
         Press(7);
         Press(Define.MiniGameCommon.MOVE_RIGHT);
         Assert.Equal(Part(2).transform.position, Finger());
+
+        // A destroyed controller takes no more input.
+        Object.Destroy(Get<LithographyContentsController>("Lithography"));
+        Wait(0.1f);
+        Press(Define.MiniGameCommon.MOVE_LEFT);
+        Assert.Equal(Part(2).transform.position, Finger());
     }
 
     [Fact]
@@ -167,6 +173,13 @@ public class ShootingTests : Host
         Do("press 12");
         Assert.Equal("10", Text("Score"));
         Assert.Equal(1, Speaker.ToString().Split("se_8010200").Length - 1);
+
+        // A destroyed controller takes no more input.
+        Target(2).SetTargetPopUp(Define.Shooting.TargetEnum.Normal);
+        Object.Destroy(Get<ShootingContentsController>("Shooting"));
+        Wait(0.5f);
+        Do("press 12");
+        Assert.Equal("10", Text("Score"));
     }
 
     [Fact]

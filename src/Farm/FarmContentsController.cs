@@ -89,6 +89,14 @@ public class FarmContentsController : MonoBehaviour
     }
 
     /// <summary>
+    /// 破棄.
+    /// </summary>
+    private void OnDestroy()
+    {
+        SingletonMonoBehaviour<InputManager>.Instance.InputButtonDownCallback -= InputButtonDownCallback;
+    }
+
+    /// <summary>
     /// 昆虫のいない場所に昆虫を湧かせる.
     /// </summary>
     private void PopBugs()

@@ -90,6 +90,18 @@ public class LithographyContentsController : MonoBehaviour
 	{
 		mCurrentState.Update();
 	}
+
+	/// <summary>
+	/// 破棄時に呼ばれる
+	/// </summary>
+	void OnDestroy()
+	{
+		// InputManagerに登録したデリゲートを解除
+		SingletonMonoBehaviour<InputManager>.Instance.InputButtonDownCallback -= InputButtonDownCallback;
+		SingletonMonoBehaviour<InputManager>.Instance.InputButtonUpCallback -= InputButtonUpCallback;
+		SingletonMonoBehaviour<InputManager>.Instance.InputAnalogStickLCallback -= InputAnalogStickLCallback;
+		SingletonMonoBehaviour<InputManager>.Instance.InputAnalogStickLReleaseCallback -= InputAnalogStickLReleaseCallback;
+	}
 	#endregion
 
 	// =====================================================================
