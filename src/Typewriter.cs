@@ -384,7 +384,7 @@ public class Typewriter
 		RubyData data = new RubyData();
 		data.mNum1 = kakko_begin;
 		// mNum1 is the index of the first base character after the bracket is removed, and mNum2
-		// is used as the last one. For example, "[ab:x]" gives mNum1 = 0 and mNum2 = 0.
+		// is used as the last one. For example, "[ab:x]" gives mNum1 = 0 and mNum2 = 1.
 		data.mNum2 = kakko_center - 2;		// 何故か "]" が含まれ、" " スペースの排除が必要.
 		data.mText = text3;
 		
