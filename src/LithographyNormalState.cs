@@ -226,7 +226,7 @@ public class LithographyNormalState : IMiniGameState
 		//カーソルの移動先を探す為に必要な変数
 		float area_distance = 0;
 		//移動先のインデックス
-		int temp_index = (-1);
+		int next_index = (-1);
 		
 		//一番近いパーツを探す
 		for (int index = 0; index < mPartControllers.Length; index++)
@@ -256,16 +256,16 @@ public class LithographyNormalState : IMiniGameState
 			{
 				// The first part lying ahead sets the distance; later ones win only if closer. A
 				// zero distance is treated as "nothing stored yet".
-				temp_index = index;
+				next_index = index;
 				area_distance = distance;
 			}
 		}
 		
 		//次の移動先が見つかったら上書き
-		if (temp_index != (-1))
+		if (next_index != (-1))
 		{
 			// When nothing lies in that direction the cursor stays where it is.
-			mCurrentIndex = temp_index;
+			mCurrentIndex = next_index;
 			mUIController.SetNextFingerPosition(mPartControllers[mCurrentIndex].transform.position);
 		}
 	}

@@ -48,8 +48,8 @@ public class LithographyPartController : MonoBehaviour
 	private float mRotationY;							// 現在の回転角度
 	private Vector3 mNextPosition;						// 次の位置
 	private Quaternion mNextRotation;					// 次の角度
-	private bool mCanMove = false;						// 移動できるかのフラグ
-	private bool mCanRotate = false;					// 回転できるかのフラグ
+	private bool mIsMoving = false;						// 移動中かのフラグ
+	private bool mIsRotating = false;					// 回転中かのフラグ
 
 	/// <summary>
 	/// 初期化処理
@@ -64,10 +64,10 @@ public class LithographyPartController : MonoBehaviour
 		// If several children match the prefix, the last one wins.
 		for(int i = 0; i < part.transform.childCount; i++)
 		{
-			Transform temp = part.transform.GetChild(i);		// 自身の子オブジェクトを取得
-			if(temp.name.StartsWith(CHOICE_OBJECT_NAME))		// 文字列前方一致判定
+			Transform child = part.transform.GetChild(i);		// 自身の子オブジェクトを取得
+			if(child.name.StartsWith(CHOICE_OBJECT_NAME))		// 文字列前方一致判定
 			{
-				mSelectObject = temp.gameObject;    
+				mSelectObject = child.gameObject;    
 			}
 		}
 		// A model without a light child leaves mSelectObject null.
@@ -82,7 +82,7 @@ public class LithographyPartController : MonoBehaviour
 		// Snaps both the actual and the target rotation to the default so Update starts with no
 		// pending turn.
 		transform.localRotation = mNextRotation = Quaternion.Euler(0, mDefaultRotationY, 0);
-        mCanMove = mCanRotate = false;
+        mIsMoving = mIsRotating = false;
 	}
 
 	/// <summary>
@@ -119,7 +119,7 @@ public class LithographyPartController : MonoBehaviour
 			}
 		}
 		//移動フラグを立てる
-		mCanMove = true;
+		mIsMoving = true;
 	}
 
 	/// <summary>
@@ -141,7 +141,7 @@ public class LithographyPartController : MonoBehaviour
 	public void SetNextPosition(Vector3 next_pos)
 	{
 		mNextPosition = next_pos;
-		mCanMove = true;
+		mIsMoving = true;
 	}
 
 	/// <summary>
@@ -152,7 +152,7 @@ public class LithographyPartController : MonoBehaviour
 	{
 		mRotationY = next_rotate;
 		mNextRotation = Quaternion.Euler (0, mRotationY, 0);
-		mCanRotate = true;
+		mIsRotating = true;
 	}
 	
 	/// <summary>
@@ -161,7 +161,7 @@ public class LithographyPartController : MonoBehaviour
 	private void Update()
 	{
 		//移動も回転もしないなら、処理なし
-		if (!mCanMove && !mCanRotate)
+		if (!mIsMoving && !mIsRotating)
 		{
 			return;
 		}
@@ -176,7 +176,7 @@ public class LithographyPartController : MonoBehaviour
 		else
 		{
 			//移動フラグをおろしておく
-			mCanMove = false;
+			mIsMoving = false;
 		}
 		
 		//回転対応
@@ -187,9 +187,9 @@ public class LithographyPartController : MonoBehaviour
 		}
 		else
 		{
-			// CanRotate stays true until the turn ends, and the select state uses it to block
+			// IsRotating stays true until the turn ends, and the select state uses it to block
 			// stacked rotations.
-			mCanRotate = false;
+			mIsRotating = false;
 		}
 	}
 
@@ -214,17 +214,17 @@ public class LithographyPartController : MonoBehaviour
 	/// <summary>
 	/// 移動フラグ
 	/// </summary>
-	public bool CanMove
+	public bool IsMoving
 	{
-		get { return mCanMove; }
+		get { return mIsMoving; }
 	}
 
 	/// <summary>
 	/// 回転フラグ
 	/// </summary>
-	public bool CanRotate
+	public bool IsRotating
 	{
-		get { return mCanRotate; }
+		get { return mIsRotating; }
 	}
 	#endregion
 }

@@ -261,7 +261,7 @@ public class LithographySelectState : IMiniGameState
 	private void MoveCursor(Vector3 direction)
 	{
 		//移動中なら、ロックを続ける為に
-		if (mCurrentPartController.CanMove == true)
+		if (mCurrentPartController.IsMoving == true)
 		{
 			// Moves are ignored until the piece reaches its last target, so the slot index and the
 			// piece do not drift apart.
@@ -273,7 +273,7 @@ public class LithographySelectState : IMiniGameState
 		//カーソルの移動先を探す為に必要な変数
 		float area_distance = 0;
 		//移動先のインデックス
-		int temp_index = (-1);
+		int next_index = (-1);
 		
 		//一番近いパーツを探す
 		for (int index = 0; index < mPartControllers.Length; index++)
@@ -303,15 +303,15 @@ public class LithographySelectState : IMiniGameState
 			{
 				// The first slot ahead sets the distance; later ones replace it only if they are
 				// closer.
-				temp_index = index;
+				next_index = index;
 				area_distance = distance;
 			}
 		}
 		
 		//次の移動先が見つかったら上書き
-		if (temp_index != (-1))
+		if (next_index != (-1))
 		{
-			mCurrentIndex = temp_index;
+			mCurrentIndex = next_index;
 			mCurrentPartController.SetNextPosition(mBGController.PartLocatorList[mCurrentIndex].transform.position + (OFFSET));
 		}
 	}
@@ -364,7 +364,7 @@ public class LithographySelectState : IMiniGameState
 	private void RotatePieces(float euler)
 	{
 		//回転フラグがたっているなら、処理をしない
-		if (mCurrentPartController.CanRotate == true)
+		if (mCurrentPartController.IsRotating == true)
 		{
 			return;
 		}

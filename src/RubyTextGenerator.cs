@@ -72,7 +72,7 @@ public class RubyTextGenerator : UIBehaviour, IMeshModifier
 		for( int i = 0; i < mArrayObjectText.Length; i++ )
 		{
 			// 表示すべき範囲外だったら非表示.
-			if( mArrayRubyData[ i ].mNum2 >= mCurrentCharacterCount )
+			if( mArrayRubyData[ i ].mLastIndex >= mCurrentCharacterCount )
 			{
 				mArrayObjectText[ i ].SetActive( false );
 			}
@@ -158,7 +158,7 @@ public class RubyTextGenerator : UIBehaviour, IMeshModifier
 		for( int i = 0; i < mArrayObjectText.Length; i++ )
 		{
 			// もしリストカウントに mArrayRuby の要素が存在していなければスルー.
-			if( mListPositionMoji.Count <= mArrayRubyData[ i ].mNum2 )
+			if( mListPositionMoji.Count <= mArrayRubyData[ i ].mLastIndex )
 			{
 				continue;
 			}
@@ -168,8 +168,8 @@ public class RubyTextGenerator : UIBehaviour, IMeshModifier
 			{
 				// 配置.
 				mArrayObjectText[ i ].transform.localPosition = new Vector3(
-					(mListPositionMoji[ mArrayRubyData[ i ].mNum1 ].x + mListPositionMoji[ mArrayRubyData[ i ].mNum2 ].x) * 0.5f,
-					(mListPositionMoji[ mArrayRubyData[ i ].mNum1 ].y + mListPositionMoji[ mArrayRubyData[ i ].mNum2 ].y) * 0.5f + space_height
+					(mListPositionMoji[ mArrayRubyData[ i ].mFirstIndex ].x + mListPositionMoji[ mArrayRubyData[ i ].mLastIndex ].x) * 0.5f,
+					(mListPositionMoji[ mArrayRubyData[ i ].mFirstIndex ].y + mListPositionMoji[ mArrayRubyData[ i ].mLastIndex ].y) * 0.5f + space_height
 				);
 			}
 		}

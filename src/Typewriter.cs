@@ -12,8 +12,8 @@ public class Typewriter
 {
 	public struct RubyData
 	{
-		public int				mNum1;
-		public int				mNum2;
+		public int				mFirstIndex;
+		public int				mLastIndex;
 		public string			mText;
 	}
 
@@ -274,7 +274,7 @@ public class Typewriter
 						}
 
 						// 単語追加.
-						work_text.Append( word_list[ word_count ] ); ;
+						work_text.Append( word_list[ word_count ] );
 						current_characters_count += word_list[ word_count ].Length;
 					}
 				}
@@ -376,20 +376,21 @@ public class Typewriter
 			return text;
 		}
 		
-		string text1 = text.Substring( 0, kakko_begin );
-		string text2 = text.Substring( kakko_begin + 1, kakko_center - kakko_begin - 1 );
-		string text3 = text.Substring( kakko_center + 1, kakko_end - kakko_center - 1 );
-		string text4 = text.Substring( kakko_end + 1 );
+		string text_before = text.Substring( 0, kakko_begin );
+		string text_base = text.Substring( kakko_begin + 1, kakko_center - kakko_begin - 1 );
+		string text_ruby = text.Substring( kakko_center + 1, kakko_end - kakko_center - 1 );
+		string text_after = text.Substring( kakko_end + 1 );
 		
 		RubyData data = new RubyData();
-		data.mNum1 = kakko_begin;
-		// mNum1 is the index of the first base character after the bracket is removed, and mNum2
-		// is used as the last one. For example, "[ab:x]" gives mNum1 = 0 and mNum2 = 1.
-		data.mNum2 = kakko_center - 2;		// 何故か "]" が含まれ、" " スペースの排除が必要.
-		data.mText = text3;
+		data.mFirstIndex = kakko_begin;
+		// mFirstIndex is the index of the first base character after the bracket is removed, and
+		// mLastIndex is used as the last one. For example, "[ab:x]" gives mFirstIndex = 0 and
+		// mLastIndex = 1.
+		data.mLastIndex = kakko_center - 2;		// 何故か "]" が含まれ、" " スペースの排除が必要.
+		data.mText = text_ruby;
 		
 		mListRubyData.Add( data );
 		
-		return ConvertTag( text1 + text2 + text4 );
+		return ConvertTag( text_before + text_base + text_after );
 	}
 }

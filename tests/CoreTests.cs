@@ -15,7 +15,7 @@ public class CoreTests : Host
         typewriter.SetText("今日は[漢字:かんじ]の勉強です", 4, 1, text => typed = text);
 
         var ruby = Assert.Single(typewriter.ArrayRubyData);
-        Assert.Equal((3, 4, "かんじ"), (ruby.mNum1, ruby.mNum2, ruby.mText));
+        Assert.Equal((3, 4, "かんじ"), (ruby.mFirstIndex, ruby.mLastIndex, ruby.mText));
         Assert.Equal("今日は漢\n", typewriter.GetTextInCurrentPage());
 
         World.Step(0.06f);
