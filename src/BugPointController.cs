@@ -11,7 +11,7 @@ public class BugPointController : MonoBehaviour
     /// <summary>
     /// ID.
     /// ユーザーデータ保存用.
-    /// BugPointMasterModnel.COLUMN_ID の外部キーであること.
+    /// BugPointMasterModel.COLUMN_ID の外部キーであること.
     /// </summary>
     [SerializeField]
     private int mId = 0;

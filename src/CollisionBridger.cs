@@ -84,7 +84,7 @@ public class CollisionBridger : MonoBehaviour, ICommandHolderObject
     /// <summary>
     /// 接触相手のあたり判定.
     /// </summary>
-    private CollisionDetector mCollisiondetector;
+    private CollisionDetector mCollisionDetector;
 
     /// <summary>
     /// アウトラインを非表示.
@@ -108,7 +108,7 @@ public class CollisionBridger : MonoBehaviour, ICommandHolderObject
     private void OnTriggerEnter(Collider other)
     {
         // Stored before the filter checks, so even a non-NPC trigger replaces the stored detector.
-        mCollisiondetector = other.GetComponent<CollisionDetector>();
+        mCollisionDetector = other.GetComponent<CollisionDetector>();
 
         var command = other.GetComponent<ICommandHolderObject>();
         // Only objects holding commands are bridged.
@@ -168,9 +168,9 @@ public class CollisionBridger : MonoBehaviour, ICommandHolderObject
         mUnitController   = null;
         mNpcModel         = null;
         // The detector is cleared so it does not keep pointing at this NPC after leaving.
-        if (mCollisiondetector != null)
-            mCollisiondetector.Clear();
+        if (mCollisionDetector != null)
+            mCollisionDetector.Clear();
 
-        mCollisiondetector = null;
+        mCollisionDetector = null;
     }
 }

@@ -27,7 +27,7 @@ public class LithographyNormalState : IMiniGameState
 	/// <summary>
 	/// 決定ボタン
 	/// </summary>
-	private static readonly int SUBMIT_BUTON = 7;
+	private static readonly int SUBMIT_BUTTON = 7;
 	/// <summary>
 	/// キャンセルボタン
 	/// </summary>
@@ -146,7 +146,7 @@ public class LithographyNormalState : IMiniGameState
 			MoveCursor(mPartControllers[mCurrentIndex].transform.position + (Vector3.left * VECTOR_EXTENSION));
 		}
 		//決定
-		else if (buttons.Has (SUBMIT_BUTON)) 
+		else if (buttons.Has (SUBMIT_BUTTON)) 
 		{
             //決定
 			SubmitAction();

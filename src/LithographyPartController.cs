@@ -7,7 +7,7 @@ using UnityEngine;
 public class LithographyPartController : MonoBehaviour
 {
 	// =====================================================================
-	// internnal-serialize
+	// internal-serialize
 	// =====================================================================
 	#region internal-serialize
 	/// <summary>

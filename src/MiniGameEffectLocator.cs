@@ -22,7 +22,7 @@ public class MiniGameEffectLocator : MonoBehaviour
 	/// Set from the factory callback and cleared on the next Update, so the first positioning and
 	/// play happen on the main update.
 	/// </summary>
-	private bool mCanInitalize;						// エフェクトのGameObjectの生成完了フラグ
+	private bool mCanInitialize;						// エフェクトのGameObjectの生成完了フラグ
 
 	/// <summary>
 	/// 大きさの変更
@@ -49,7 +49,7 @@ public class MiniGameEffectLocator : MonoBehaviour
 				return;
 			}
 			mEffectController = effect;               
-			mCanInitalize = true;
+			mCanInitialize = true;
 			return;
 		}, false);
 	}
@@ -66,9 +66,9 @@ public class MiniGameEffectLocator : MonoBehaviour
 		}
 
 		//生成直後なら初期化を行う
-		if (mCanInitalize == true)
+		if (mCanInitialize == true)
 		{
-			LateInitalize();
+			LateInitialize();
 		}
 
 		//エフェクトの位置をこのオブジェクトに追随させる
@@ -84,7 +84,7 @@ public class MiniGameEffectLocator : MonoBehaviour
 		if (mEffectController != null)
 		{
 			// Stop and Play follow this object's active state once the effect exists. Before that
-			// they are skipped, and LateInitalize starts playback.
+			// they are skipped, and LateInitialize starts playback.
 			mEffectController.Stop(true);
 		}
 	}
@@ -116,10 +116,10 @@ public class MiniGameEffectLocator : MonoBehaviour
 	/// <summary>
 	/// エフェクトを再生に必要な処理を行う
 	/// </summary>
-	void LateInitalize()
+	void LateInitialize()
 	{
 		//初期化用のフラグを折っておく
-		mCanInitalize = false;
+		mCanInitialize = false;
 		//エフェクトの位置をこのオブジェクトに追随させる
 		mEffectController.SetPosition(transform.position);
 		//エフェクトを再生する

@@ -6,7 +6,7 @@ using UnityEngine;
 public class ShootingBGController : MonoBehaviour
 {
 	// =====================================================================
-	// internnal-serialize
+	// internal-serialize
 	// =====================================================================
 	#region internal-serialize
 	/// <summary>

@@ -84,7 +84,7 @@ public class ShootingContentsController : MonoBehaviour
 	/// </summary>
 	private Dictionary<Define.Shooting.StateEnum, IMiniGameState> mState = new Dictionary<Define.Shooting.StateEnum, IMiniGameState>();	// 各種状態過程最初期設定
 
-	private ShootingUIController mShootingUIConroller = null;									// 各種UIコントローラー
+	private ShootingUIController mShootingUIController = null;									// 各種UIコントローラー
 
     [SerializeField]
 	private bool mIsTutorial = false;															// チュートリアルかどうか
@@ -106,22 +106,22 @@ public class ShootingContentsController : MonoBehaviour
 	void Start () 
 	{
 		// UIの生成
-		mShootingUIConroller = (object)SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.ShootingUI) as ShootingUIController;
+		mShootingUIController = (object)SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.ShootingUI) as ShootingUIController;
         // チュートリアルモードか
         mIsTutorial = SingletonMonoBehaviour<Main.Model.UserManager>.Instance.User.IsMiniGamePracticeMode;
 
 		// ステートの生成
 		ShootingCountDownState countDownState = new ShootingCountDownState(mShootingTargetControllers,
-			mShootingUIConroller, mPlayerController, ChangeState, mIsTutorial);         
+			mShootingUIController, mPlayerController, ChangeState, mIsTutorial);         
 		// All states share the same targets, UI and player, so each one has to restore what it
 		// changed in its EndCallback.
 		ShootingPlayState playState = new ShootingPlayState (mShootingTargetControllers, 
-			mShootingUIConroller, mPlayerController, ChangeState, mIsTutorial);
+			mShootingUIController, mPlayerController, ChangeState, mIsTutorial);
 		ShootingBonusState bonusState = new ShootingBonusState (mShootingTargetControllers,
-            mShootingUIConroller, mPlayerController, ChangeState);
+            mShootingUIController, mPlayerController, ChangeState);
 		ShootingResultState resultState = new ShootingResultState (ChangeState,
-            mShootingUIConroller, mPlayerController, mIsTutorial);
-		ShootingResultUIState resultUiState = new ShootingResultUIState (mShootingUIConroller);
+            mShootingUIController, mPlayerController, mIsTutorial);
+		ShootingResultUIState resultUiState = new ShootingResultUIState (mShootingUIController);
 
 		//ゲームによってリザルトの喜び基準が異なるので
 		//ゲーム特有のスコアを喜ぶ基準のスコアを受け取る

@@ -90,10 +90,10 @@ public class StickTreeActionPattern : BugActionPattern
 
                 if (mTime >= RUN_AWAY_FLIGHT_TIME)
                 {
-                    // Set before Ellimination so elimination fires once.
+                    // Set before Elimination so elimination fires once.
                     mIsEnd = true;
 
-                    Ellimination();
+                    Elimination();
                 }
             }
         }

@@ -182,7 +182,7 @@ public abstract class BugActionPattern
     /// <summary>
     /// 逃げて消えた.
     /// </summary>
-    protected void Ellimination()
+    protected void Elimination()
     {
         this.IsElimination = true;
     }
