@@ -75,7 +75,6 @@ public class ClothWind : MonoBehaviour
     {
         // Adds the same random amount to all three axes, centred on mWindVector: intensity 0.4
         // gives an offset of -0.2 to +0.2 per axis.
-        Vector3 wind = mWindVector - Vector3.one * mRandomizeIntensity * 0.5f + Vector3.one * mRandomizeIntensity * UnityEngine.Random.Range(0.0f, 1.0f);
-        return wind;
+        return mWindVector - Vector3.one * mRandomizeIntensity * 0.5f + Vector3.one * mRandomizeIntensity * UnityEngine.Random.Range(0.0f, 1.0f);
 	}
 }

@@ -145,11 +145,9 @@ public class HoveringMoveActionPattern : BugActionPattern
         var add = UnityEngine.Random.insideUnitSphere * MOVE_RANGE;
         add.y = 0.0f;
 
-        var target    = mStartPosition + add;
+        var target = mStartPosition + add;
         // If the bug sits exactly on the target, normalized yields a zero vector and it holds
         // still for that move.
-        var direction = (target - Transform.position).normalized;
-
-        return direction;
+        return (target - Transform.position).normalized;
     }
 }

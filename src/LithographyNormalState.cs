@@ -122,7 +122,7 @@ public class LithographyNormalState : IMiniGameState
 	public void InputButtonDownCallback(InputButtonModel buttons)
 	{
 		//クリック
-		if (SingletonMonoBehaviour<InputManager>.Instance.IsMouseButtonDown(30))
+		if (SingletonMonoBehaviour<InputManager>.Instance.IsMouseButtonDown(InputManager.MOUSE_LEFT_BUTTON))
 		{
 			// A click takes priority and ends handling, so button input in the same frame is
 			// ignored.
@@ -194,7 +194,7 @@ public class LithographyNormalState : IMiniGameState
 	{
 		//クリック判定
 		RaycastHit hit;
-		Ray ray = Camera.main.ScreenPointToRay((Vector3)position);
+		Ray ray = Camera.main.ScreenPointToRay(position);
 		// Only the first collider hit counts; a part hidden behind another collider cannot be
 		// clicked.
 		if(Physics.Raycast(ray, out hit))

@@ -137,7 +137,7 @@ public class LithographySelectState : IMiniGameState
 	public void InputButtonDownCallback(InputButtonModel buttons)
 	{
 		//クリック
-		if (SingletonMonoBehaviour<InputManager>.Instance.IsMouseButtonDown(30))
+		if (SingletonMonoBehaviour<InputManager>.Instance.IsMouseButtonDown(InputManager.MOUSE_LEFT_BUTTON))
 		{
 			InputMouseClickCallback(SingletonMonoBehaviour<InputManager>.Instance.MousePosition);
 			return;
@@ -238,7 +238,7 @@ public class LithographySelectState : IMiniGameState
 		//クリック判定
 		RaycastHit hit;
 		// A click picks a slot and moves the piece there; it does not submit.
-		Ray ray = Camera.main.ScreenPointToRay((Vector3)position);
+		Ray ray = Camera.main.ScreenPointToRay(position);
 		if(Physics.Raycast(ray, out hit))
 		{
 			//配列化

@@ -106,7 +106,7 @@ public class ShootingContentsController : MonoBehaviour
 	void Start () 
 	{
 		// UIの生成
-		mShootingUIController = (object)SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.ShootingUI) as ShootingUIController;
+		mShootingUIController = SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.ShootingUI) as ShootingUIController;
         // チュートリアルモードか
         mIsTutorial = SingletonMonoBehaviour<Main.Model.UserManager>.Instance.User.IsMiniGamePracticeMode;
 

@@ -60,7 +60,7 @@ public class FarmContentsController : MonoBehaviour
 
         mHour = SingletonMonoBehaviour<UserManager>.Instance.User.Time.Hour;
 
-        mUIController = (object)SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.FarmUI) as FarmUIController;
+        mUIController = SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.FarmUI) as FarmUIController;
 
         SingletonMonoBehaviour<InputManager>.Instance.InputButtonDownCallback += InputButtonDownCallback;
 

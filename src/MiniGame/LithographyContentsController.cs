@@ -64,7 +64,7 @@ public class LithographyContentsController : MonoBehaviour
 	void Start()
 	{
 		// UIの生成
-		var ui_controller = (object)SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.LithographyUI) as LithographyUIController;
+		var ui_controller = SingletonMonoBehaviour<UIManager>.Instance.Open(Define.UI.TypeEnum.LithographyUI) as LithographyUIController;
 		mPartGroupController.Initialize(ui_controller);
 
 		// ステートの生成
